@@ -68,6 +68,10 @@ namespace Produire.TypeModel
 		public static Dictionary<string, Assembly> GetResourceAssemblies(Dictionary<string, Assembly> given)
 		{
 			Dictionary<string, Assembly> result = new Dictionary<string, Assembly>(given);
+			Dictionary<string, Assembly> bySimpleName = new Dictionary<string, Assembly>();
+			foreach (Assembly a in given.Values)
+				if (a != null)
+					bySimpleName[a.GetName().Name] = a;
 			Assembly entry = Assembly.GetEntryAssembly();
 			foreach (string resource in entry.GetManifestResourceNames())
 			{
@@ -78,12 +82,8 @@ namespace Produire.TypeModel
 					foreach (DictionaryEntry item in reader)
 					{
 						string key = (string)item.Key;
-						string simpleName = new AssemblyName(key).Name;
-						Assembly known = null;
-						foreach (Assembly a in given.Values)
-							if (a != null && a.GetName().Name == simpleName)
-								known = a;
-						result[key] = known ?? Assembly.Load((byte[])item.Value);
+						Assembly known;
+						result[key] = bySimpleName.TryGetValue(new AssemblyName(key).Name, out known) ? known : Assembly.Load((byte[])item.Value);
 					}
 				}
 			}
