@@ -30,9 +30,9 @@ public class PluginTests
 		Environment.CurrentDirectory = folder;
 		try
 		{
-			Assert.False(InstalledClosingTheMessageBox(reader));
+			Assert.False(InstalledWithoutADialog(reader));
 			File.WriteAllText(@"\PCTKUSR.dll", "");
-			Assert.True(InstalledClosingTheMessageBox(reader));
+			Assert.True(InstalledWithoutADialog(reader));
 		}
 		finally
 		{
@@ -41,18 +41,24 @@ public class PluginTests
 		}
 	}
 
-	/// <summary>The check first shows the start-up path in a message box: a timer closes it.</summary>
-	static bool InstalledClosingTheMessageBox(ピーシートーカー reader)
+	/// <summary>The check shows no dialog: a timer closes any that opens, and the test fails.</summary>
+	static bool InstalledWithoutADialog(ピーシートーカー reader)
 	{
+		bool dialog = false;
 		using (Timer timer = new Timer { Interval = 200 })
 		{
 			timer.Tick += (sender, e) =>
 			{
 				foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+				{
+					dialog = true;
 					form.Close();
+				}
 			};
 			timer.Start();
-			return reader.インストールされている();
+			bool installed = reader.インストールされている();
+			Assert.False(dialog);
+			return installed;
 		}
 	}
 

@@ -195,7 +195,6 @@ namespace RdrPluginScr
 			// This only checks that the DLL exists in the system folder; nothing is loaded or
 			// started.
 			string dllpath = syspath + @"\PCTKUSR.dll";
-			System.Windows.Forms.MessageBox.Show(System.Windows.Forms.Application.StartupPath);
 			if (System.IO.File.Exists(dllpath))
 			{
 				return true;
