@@ -41,10 +41,9 @@ PluginManager mgr = new PluginManager();
 
 Assembly a = Assembly.GetEntryAssembly();
 	se = new ScriptEngine();
-var r = se;
-r.ApplicationArguments = args;
-r.SetDreamer();
-r.Run( SourceUnit.Load ( a , "cleanup" , new string[] { "cleanup.rdrx" }) , mgr );
+se.ApplicationArguments = args;
+se.SetDreamer();
+se.Run( SourceUnit.Load ( a , "cleanup" , new string[] { "cleanup.rdrx" }) , mgr );
 }
 
 /// <summary>
