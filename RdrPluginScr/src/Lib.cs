@@ -18,17 +18,13 @@ namespace RdrPluginScr
 
 		public int Speak(string str)
 		{
-			int Ret;
 			// The DLL's return code is passed back unchanged.
-			Ret = PCTKPRead(str, "TTSPRIORITY_HIGHEST", 0);
-			return Ret;
+			return PCTKPRead(str, "TTSPRIORITY_HIGHEST", 0);
 		}
 
 		public int hassei()
 		{
-			int Ret;
-			Ret = PCTKGetVStatus();
-			return Ret;
+			return PCTKGetVStatus();
 		}
 
 		public bool kidou()
@@ -141,9 +137,7 @@ namespace RdrPluginScr
 
 		public bool hassei()
 		{
-			bool Ret;
-			Ret = IsSpeaking();
-			return Ret;
+			return IsSpeaking();
 		}
 
 		public static void reset()
@@ -208,7 +202,6 @@ namespace RdrPluginScr
 		[Produire.自分("が")]
 		public void しゃべる([Produire.と]string メッセージ)
 		{
-			NvdaController n = new NvdaController();
 			// The same text goes to speech and braille, and both result codes are ignored.
 			NvdaController.SpeakText(メッセージ);
 			NvdaController.BrailleMessage(メッセージ);
@@ -229,14 +222,12 @@ namespace RdrPluginScr
 		[Produire.自分("が")]
 		public bool 起動している()
 		{
-			NvdaController n = new NvdaController();
 			return NvdaController.IsRunning();
 		}
 
 		[Produire.自分("が")]
 		public void 発声を止める()
 		{
-			NvdaController n = new NvdaController();
 			NvdaController.reset();
 		}
 	}
